@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public class BoxAmmo : MonoBehaviour
 {
 	public TextMesh textMesh;
-	private MainLvlObjects mainScript;
+	public MainLvlObjects mainScript;
 	public int actObjClass;
 	public int actObj;
 	public int actRounds;

@@ -213,8 +213,7 @@ public class Lift3D : MonoBehaviour {
     void OnTriggerExit (Collider col) {
         
         
-        // Enemies stay parented to the lift after leaving the trigger.
-        if (col.tag == "Player") {
+        if (col.tag == "Player" || col.tag == "Enemy") {
 			col.rigidbody.interpolation = RigidbodyInterpolation.Interpolate;
 			col.transform.parent = null;
         }

@@ -109,9 +109,7 @@ public class MainGame : MonoBehaviour
 		Disks = new int[5];
 		BombKills = new int[5];
 
-		// Kills and Scores are the same array, so a kill also changes Scores until Scores is
-		// reassigned to another stat array.
-		Kills = Scores;
+		Kills = new int[5];
 
 		allPlayers = new GameObject[5];
 
@@ -515,7 +513,6 @@ public class MainGame : MonoBehaviour
 			if( gameMode == 0)
 			{
 				ScoreOutput.setScore(Kills, anzPlayer);
-				// The same array as Kills, so the reassignment only restores the alias.
 				Scores = Kills;
 			}
 		}

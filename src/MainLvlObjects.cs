@@ -57,6 +57,7 @@ public class MainLvlObjects : MonoBehaviour
 			{
 				t.SendMessage("disableBox", SendMessageOptions.DontRequireReceiver);
 			}
+			if(actBox.MainscriptFill) { actBox.mainScript = this; }
 		}
 
 		StartCoroutine("spawnAmmobox");
@@ -71,14 +72,13 @@ public class MainLvlObjects : MonoBehaviour
 		{
 			int nr = Random.Range(0, ammoBoxes.Count);
 			
-			// If the chosen box is already active, the loop stops until ammoBoxCollected restarts
-			// it.
+			// If the chosen box is already active, the next pass picks again.
 			if(!ammoBoxes[nr].collider.enabled)
 			{
 				ammoBoxes[nr].SendMessage("enableBox", SendMessageOptions.DontRequireReceiver);
 				ammoActNr ++;
-				StartCoroutine("spawnAmmobox");
 			}
+			StartCoroutine("spawnAmmobox");
 		} else {
 			yield break;
 		}

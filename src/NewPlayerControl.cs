@@ -1381,4 +1381,9 @@ public class NewPlayerControl : MonoBehaviour
 		case 0:	health += 22;	break;
 		}
 	}
+
+	public void changePos(Vector3 newPos)
+	{
+		transform.position = new Vector3(newPos.x, newPos.y, transform.position.z);
+	}
 }

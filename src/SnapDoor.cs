@@ -68,15 +68,14 @@ public class SnapDoor : MonoBehaviour {
 		audioSources[1].volume = 0.3f * globVol;
 		
 		
-		// Doors marked open start closed and toggle open silently... with playSnd true the open
-		// sound still plays here.
+		// Doors marked open start closed and toggle open silently.
 		if (isOpen) {
 			setDoorDirection();
 			
 			
 			rotGoal = rotGoalOpened;
 			isOpen = false;
-			toggleDoor(true);
+			toggleDoor(false);
 		}
 	}
 	

@@ -23,10 +23,9 @@ public class Warpdoor : MonoBehaviour {
 	}
 	
 	void OnTriggerStay (Collider col) {
-		if (col.tag == "Player" && !isBusy && col.transform.GetComponent<PlayerCtrl>().vertInput > 0) {
+		if (col.tag == "Player" && !isBusy && col.transform.GetComponent<NewPlayerControl>().plInput.y > 0) {
 			print(transform.name);
 			
-			// The player must handle changePos, or SendMessage logs an error.
 			col.gameObject.SendMessage("changePos",goalDoor.position);
 			
 			goalDoor.transform.GetComponent<Warpdoor>().StartCoroutine("toggleBusy",false);
