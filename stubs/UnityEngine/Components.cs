@@ -86,30 +86,39 @@ namespace UnityEngine
         }
     }
 
+    // Parameters live in one table per animator; a copy made by Instantiate starts with an empty table, as in Unity.
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+        sealed class Table : Dictionary<string, object> { public Animator owner; }
+        Table table;
         public float speed = 1f;
         public string playedState { get; private set; }
         public float playedTime { get; private set; }
 
-        static T Get<T>(Dictionary<string, T> d, string name)
+        Table Params
         {
-            T v;
-            d.TryGetValue(name, out v);
+            get
+            {
+                if (table == null || table.owner != this) table = new Table { owner = this };
+                return table;
+            }
+        }
+
+        object Get(string name)
+        {
+            object v;
+            Params.TryGetValue(name, out v);
             return v;
         }
 
-        public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return Get(bools, name); }
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return Get(floats, name); }
-        public void SetInteger(string name, int value) { ints[name] = value; }
-        public int GetInteger(string name) { return Get(ints, name); }
-        public void SetTrigger(string name) { bools[name] = true; }
-        public void ResetTrigger(string name) { bools[name] = false; }
+        public void SetBool(string name, bool value) { Params[name] = value; }
+        public bool GetBool(string name) { return Get(name) is bool b && b; }
+        public void SetFloat(string name, float value) { Params[name] = value; }
+        public float GetFloat(string name) { return Get(name) is float f ? f : 0f; }
+        public void SetInteger(string name, int value) { Params[name] = value; }
+        public int GetInteger(string name) { return Get(name) is int i ? i : 0; }
+        public void SetTrigger(string name) { Params[name] = true; }
+        public void ResetTrigger(string name) { Params[name] = false; }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
@@ -201,6 +210,7 @@ namespace UnityEngine
         public Color color = Color.white;
         public Texture mainTexture;
         public Vector2 mainTextureOffset;
+        internal Renderer owner;
 
         public Material(Shader shader)
         {
@@ -218,26 +228,24 @@ namespace UnityEngine
         }
     }
 
-    // renderer.material hands out the renderer's own copy of the shared material, made on first use (as in Unity).
+    // renderer.material hands out the renderer's own copy of the shared material, made on first use (as in Unity);
+    // a renderer copied by Instantiate makes its own copy in turn.
     public class Renderer : Component
     {
         public bool enabled = true;
-        Material shared;
-        bool owned;
-
-        public Material sharedMaterial { get { return shared; } set { shared = value; owned = false; } }
+        public Material sharedMaterial;
 
         public Material material
         {
             get
             {
-                if (!owned || shared == null)
+                if (sharedMaterial == null || sharedMaterial.owner != this)
                 {
-                    shared = shared == null ? new Material(Shader.Find("Diffuse")) { name = "Default-Diffuse" }
-                        : new Material(shared) { name = shared.name + " (Instance)" };
-                    owned = true;
+                    sharedMaterial = sharedMaterial == null ? new Material(Shader.Find("Diffuse")) { name = "Default-Diffuse" }
+                        : new Material(sharedMaterial) { name = sharedMaterial.name + " (Instance)" };
+                    sharedMaterial.owner = this;
                 }
-                return shared;
+                return sharedMaterial;
             }
             set { sharedMaterial = value; }
         }

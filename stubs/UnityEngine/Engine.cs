@@ -132,7 +132,7 @@ namespace UnityEngine
         }
 
         internal static void Register(GameObject g) { objects.Add(g); }
-        internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => g.InScene).ToList(); }
+        public static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => g.InScene).ToList(); }
         public static IEnumerable<T> Live<T>() where T : Component
         {
             return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).Where(c => !c.destroyed).ToList();

@@ -83,7 +83,7 @@ namespace UnityEngine
     {
         public Vector3 velocity, angularVelocity;
         public bool isKinematic, useGravity = true, detectCollisions = true;
-        public float mass = 1f, drag, angularDrag = 0.05f;
+        public float mass = 1f, drag;
         public RigidbodyInterpolation interpolation;
         internal Vector3 accel, deltaV;
 
@@ -93,10 +93,8 @@ namespace UnityEngine
         public void MoveRotation(Quaternion q) { transform.rotation = q; }
 
         // Forces gather until the next physics step, as in Unity.
-        public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
-        public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
-        public void AddForce(Vector3 f, ForceMode mode)
+        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
+        public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
         {
             float m = mass > 0f ? mass : 1f;
             switch (mode)
@@ -108,11 +106,8 @@ namespace UnityEngine
             }
         }
         // Bodies do not turn from forces here: the force acts on the centre only.
-        public void AddForceAtPosition(Vector3 f, Vector3 pos) { AddForce(f, ForceMode.Force); }
-        public void AddForceAtPosition(Vector3 f, Vector3 pos, ForceMode mode) { AddForce(f, mode); }
-        public void AddExplosionForce(float force, Vector3 pos, float radius) { AddExplosionForce(force, pos, radius, 0f, ForceMode.Force); }
-        public void AddExplosionForce(float force, Vector3 pos, float radius, float upwards) { AddExplosionForce(force, pos, radius, upwards, ForceMode.Force); }
-        public void AddExplosionForce(float force, Vector3 pos, float radius, float upwards, ForceMode mode)
+        public void AddForceAtPosition(Vector3 f, Vector3 pos, ForceMode mode = ForceMode.Force) { AddForce(f, mode); }
+        public void AddExplosionForce(float force, Vector3 pos, float radius, float upwards = 0f, ForceMode mode = ForceMode.Force)
         {
             Vector3 c = transform.position;
             float dist = Vector3.Distance(pos, c);
@@ -126,7 +121,6 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public bool isKinematic;
     }
 
     public class Joint : Component
@@ -249,7 +243,7 @@ namespace UnityEngine
                 before[rb] = rb.velocity;
             }
             foreach (Rigidbody2D rb in Engine.Live<Rigidbody2D>())
-                if (!rb.isKinematic) rb.transform.position += (Vector3)(rb.velocity * dt);
+                rb.transform.position += (Vector3)(rb.velocity * dt);
 
             // Each body reaches its own new place: parents first, so a moved parent does not carry a child body off.
             List<Rigidbody> moving = bodies.Where(b => !b.isKinematic).OrderBy(b => Depth(b.transform)).ToList();
@@ -268,44 +262,44 @@ namespace UnityEngine
                 cb.velocity = own != null ? own.velocity : Vector3.zero;
             }
 
-            List<Collider> all = Colliders().ToList();
-            List<Collider> solid = all.Where(c => !c.isTrigger).ToList();
+            // Colliders with a body first; their bodies and world boxes, kept current as bodies are pushed.
+            List<Collider> cs = Colliders().Select(c => new { c, rb = c.attachedRigidbody }).OrderBy(x => x.rb == null)
+                .Select(x => x.c).ToList();
+            List<Rigidbody> rbs = cs.Select(c => c.attachedRigidbody).ToList();
+            List<Bounds> bs = cs.Select(c => c.bounds).ToList();
             foreach (Rigidbody rb in moving)
             {
                 if (!rb.detectCollisions) continue;
-                foreach (Collider c in solid)
+                for (int i = 0; i < cs.Count; i++)
                 {
-                    if (c.attachedRigidbody != rb) continue;
-                    foreach (Collider o in solid)
+                    if (!ReferenceEquals(rbs[i], rb) || cs[i].isTrigger) continue;
+                    for (int k = 0; k < cs.Count; k++)
                     {
-                        if (o.attachedRigidbody == rb) continue;
-                        Bounds a = c.bounds, b = o.bounds;
-                        Vector3 d = Overlap(a, b);
+                        if (ReferenceEquals(rbs[k], rb) || cs[k].isTrigger) continue;
+                        Vector3 d = Overlap(bs[i], bs[k]);
                         if (d.x <= 1e-5f || d.y <= 1e-5f || d.z <= 1e-5f) continue;
-                        int k = d.x <= d.y && d.x <= d.z ? 0 : d.y <= d.z ? 1 : 2;
-                        float sign = a.center[k] < b.center[k] ? -1f : 1f;
+                        int ax = d.x <= d.y && d.x <= d.z ? 0 : d.y <= d.z ? 1 : 2;
+                        float sign = bs[i].center[ax] < bs[k].center[ax] ? -1f : 1f;
                         Vector3 push = Vector3.zero;
-                        push[k] = sign * d[k];
+                        push[ax] = sign * d[ax];
                         rb.transform.position += push;
                         Vector3 v = rb.velocity;
-                        if (v[k] * sign < 0f) { v[k] = 0f; rb.velocity = v; }
+                        if (v[ax] * sign < 0f) { v[ax] = 0f; rb.velocity = v; }
+                        for (int m = 0; m < cs.Count; m++) if (ReferenceEquals(rbs[m], rb)) bs[m] = cs[m].bounds;
                     }
                 }
             }
-            Contacts(all, before);
+            Contacts(cs, rbs, bs, before);
         }
 
         // Touching pairs with at least one body; messages Enter/Stay/Exit compared with the previous step's pairs.
-        static void Contacts(List<Collider> all, Dictionary<Rigidbody, Vector3> before)
+        static void Contacts(List<Collider> cs, List<Rigidbody> rbs, List<Bounds> bs, Dictionary<Rigidbody, Vector3> before)
         {
-            List<Collider> cs = all.Where(c => c.attachedRigidbody != null).Concat(all.Where(c => c.attachedRigidbody == null)).ToList();
-            List<Rigidbody> rbs = cs.Select(c => c.attachedRigidbody).ToList();
-            List<Bounds> bs = cs.Select(c => c.bounds).ToList();
             HashSet<Pair> now = new HashSet<Pair>(new PairEq());
             for (int i = 0; i < cs.Count && rbs[i] != null; i++)
                 for (int j = i + 1; j < cs.Count; j++)
                 {
-                    if (rbs[i] == rbs[j]) continue;
+                    if (ReferenceEquals(rbs[i], rbs[j])) continue;
                     bool trig = cs[i].isTrigger || cs[j].isTrigger;
                     if (!trig && !Dynamic(rbs[i]) && !Dynamic(rbs[j])) continue;
                     if (Touch(bs[i], bs[j], trig ? 0f : Skin)) now.Add(new Pair { a = cs[i], b = cs[j], trigger = trig });
@@ -383,7 +377,6 @@ namespace UnityEngine
             return hits;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h, Mathf.Infinity, DefaultRaycastLayers); }
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit h; return Raycast(origin, direction, out h, distance, DefaultRaycastLayers); }
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit h; return Raycast(origin, direction, out h, distance, layerMask); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(origin, direction, out hit, Mathf.Infinity, DefaultRaycastLayers); }
@@ -394,28 +387,20 @@ namespace UnityEngine
             hit = hits.Count > 0 ? hits[0] : default(RaycastHit);
             return hits.Count > 0;
         }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray.origin, ray.direction, out hit, distance, DefaultRaycastLayers); }
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance) { return Cast(origin, direction, distance, DefaultRaycastLayers, 0f, false).ToArray(); }
 
-        public static bool Linecast(Vector3 start, Vector3 end) { RaycastHit h; return Linecast(start, end, out h, DefaultRaycastLayers); }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit) { return Linecast(start, end, out hit, DefaultRaycastLayers); }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit, int layerMask)
         {
             return Raycast(start, end - start, out hit, Vector3.Distance(start, end), layerMask);
         }
 
-        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float distance)
-        {
-            return SphereCastAll(origin, radius, direction, distance, DefaultRaycastLayers);
-        }
-        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float distance, int layerMask)
+        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float distance, int layerMask = DefaultRaycastLayers)
         {
             return Cast(origin, direction, distance, layerMask, radius, false).ToArray();
         }
 
         // Colliders whose world box meets the sphere; triggers included, as Unity 4's overlap tests do.
-        public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
         {
             return Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && Gap(c.bounds, position) <= radius).ToArray();
         }
@@ -429,9 +414,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, Mathf.Infinity, Physics.DefaultRaycastLayers); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, Physics.DefaultRaycastLayers); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = Physics.DefaultRaycastLayers)
         {
             List<RaycastHit> hits = Physics.Cast(origin, direction, distance, layerMask, 0f, true);
             if (hits.Count == 0) return default(RaycastHit2D);
