@@ -14,6 +14,7 @@ public class LoadXML : MonoBehaviour {
  public List<string> content = new List<string>();
 
  public float version = 0.1f, moveSpeed = 1.0f, xOffset = 300;
+ public string xmlUrl = "http://www.studio.example/extradata/update.xml";
 
  /// <summary>
  /// Starts the panel xOffset units to the right of its placed position; Update slides it back, so
@@ -26,7 +27,7 @@ public class LoadXML : MonoBehaviour {
   // 2. Load the XML file.
   XmlReaderSettings readerSettings = new XmlReaderSettings();
   readerSettings.ProhibitDtd = true;
-  using(XmlReader reader = XmlReader.Create("http://www.studio.example/extradata/update.xml", readerSettings)) {
+  using(XmlReader reader = XmlReader.Create(xmlUrl, readerSettings)) {
    xml.Load(reader);
   }
 
