@@ -17,6 +17,7 @@ namespace Player
         public static void Start(string scene)
         {
             Engine.Reset();
+            Application.platform = RuntimePlatform.WindowsPlayer; // the standalone build the game targets
             Engine.RegisterScene("splash", Scenes.Splash);
             Engine.RegisterScene("MainMenu", Scenes.MainMenu);
             Engine.RegisterScene("lvl_sewer", Scenes.Level);
