@@ -84,6 +84,7 @@ namespace UnityEngine
                 Physics.Step();
                 fixedSteps++;
                 Resume(c => c.wait is WaitForFixedUpdate && fixedSteps > c.frame);
+                RunInvokes(fixedNow);
             }
             Time.time = (float)now;
             Time.deltaTime = (float)dt;
@@ -92,14 +93,7 @@ namespace UnityEngine
             Resume(c => c.wait == null ? Time.frameCount > c.frame
                 : c.wait is WaitForSeconds ? now >= c.until - 1e-5
                 : c.wait is Coroutine w && w.done);
-            foreach (var inv in invokes.ToList())
-            {
-                if (now < inv.at - 1e-5) continue;
-                invokes.Remove(inv);
-                if (inv.mb.destroyed) continue;
-                if (inv.rate >= 0) invokes.Add((inv.mb, inv.name, inv.at + Math.Max(inv.rate, FrameSeconds), inv.rate));
-                Call(inv.mb, inv.name);
-            }
+            RunInvokes(now);
             foreach (MonoBehaviour mb in Running()) Call(mb, "LateUpdate");
             GUI.BeginFrame();
             foreach (MonoBehaviour mb in Running()) Call(mb, "OnGUI");
@@ -111,6 +105,17 @@ namespace UnityEngine
             if (pendingLoad != null) Load();
         }
 
+        // Due Invokes run after each fixed step and after Update, as Unity's delayed calls do.
+        static void RunInvokes(double t)
+        {
+            foreach (var inv in invokes.ToList())
+            {
+                if (t < inv.at - 1e-5 || !invokes.Remove(inv) || inv.mb.destroyed) continue;
+                if (inv.rate >= 0) invokes.Add((inv.mb, inv.name, inv.at + Math.Max(inv.rate, FrameSeconds), inv.rate));
+                Call(inv.mb, inv.name);
+            }
+        }
+
         static void Load()
         {
             string name = pendingLoad;
@@ -118,7 +123,7 @@ namespace UnityEngine
             foreach (GameObject g in objects.ToList())
                 if (g.transform.parent == null && !g.keep && !g.destroyed)
                 {
-                    if (g.asset) objects.Remove(g);
+                    if (g.asset) foreach (Transform t in g.transform.Descendants()) objects.Remove(t.gameObject);
                     else DestroyNow(g);
                 }
             destroys.RemoveAll(d => d.obj.destroyed);
