@@ -671,6 +671,7 @@ public class MainGame : MonoBehaviour
 		// Splash aus
 		
 		msgTex.gameObject.SetActive(false);
+		starting = false;
 		
 		// Restores normal speed in case the previous scene left the time scale changed.
 		Time.timeScale = 1;
