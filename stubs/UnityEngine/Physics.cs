@@ -170,7 +170,7 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) { return m.mask; }
         public static implicit operator LayerMask(int v) { return new LayerMask { mask = v }; }
 
-        // The project's layer names ship as stubs/UnityEngine/layers.txt, lines "index name".
+        // The project's layer names ship as project settings, ProjectSettings/layers.txt, lines "index name".
         static string[] Names()
         {
             if (names != null) return names;
