@@ -11,8 +11,6 @@ namespace Player
 {
     public static class Program
     {
-        public static readonly string[] SceneOrder = { "splash", "MainMenu", "lvl_sewer", "lvl_hotel", "lvl_cargo", "01start", "final" };
-
         // Fresh world with the scene list in build order; loads the scene (or build index 0) and runs its first frame.
         public static void Start(string scene)
         {

@@ -9,8 +9,9 @@ namespace Player
     {
         // Floor top at y = 0 from x -30 to 130 (walls at both ends). Main area x -30..20: Player1 at x -20, Player2 -8,
         // Player3 4, Player4 14 (all facing +x); the laptop at x -14; ammo boxes at x -26, -2 and 9; a cover wall behind
-        // x -15..-11 (z 1.6..2.6); a low ceiling over x 16..20. The time bomb appears at the origin. Level objects of
-        // jobs 20-26 stand at x 30..125 (Scenes.LevelObjects).
+        // x -15..-11 (z 1.6..2.6); a low ceiling over x 16..20 (bottom 2.4) to pass ducked or rolling; a barrier over
+        // x 25..26 (top 2.4) that ends the start positions' shots along +x and is jumped over. The time bomb appears at
+        // the origin. Level objects of jobs 20-26 stand beyond it at x 30..125 (Scenes.LevelObjects).
         public static void Level()
         {
             // The floor in 10-wide tiles: an explosion sends damage along a line to each collider's centre (MainFX.damageObj),
@@ -106,6 +107,9 @@ namespace Player
             // Low ceiling: its bottom 0.95 above a standing player's centre, within the 1.5 head room test of standing up
             // and the standing box (top 1.45), above the ducked box (top 0.45).
             LvlBlock("Low Ceiling", new Vector3(18f, PlayerHalfHeight + 1.45f, 0f), new Vector3(4f, 1f, 10f));
+            // Barrier: top at 2.4 (the ceiling's bottom), above the standing gun line (1.65) and the pistol's spread, so shots
+            // from the start positions end here; a jump (about 3.3 high), run-up or standing at it, gets over it.
+            LvlBlock("Barrier", new Vector3(25.5f, 1.2f, 0f), new Vector3(1f, 2.4f, 10f));
 
             // Laptop: a kinematic trigger that players pick up by touch.
             GameObject laptop = new GameObject("Laptop");

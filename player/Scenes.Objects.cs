@@ -29,7 +29,7 @@ namespace Player
             Rigidbody brb = barrel.AddComponent<Rigidbody>();
             brb.mass = 20f;
             brb.drag = 2f;
-            barrel.AddComponent<AudioSource>().clip = ObjClip("barrel_hit");
+            barrel.AddComponent<AudioSource>().clip = Clip("barrel_hit");
             barrel.audio.playOnAwake = false;
             ObjMesh("BarrelMesh", barrel.transform, barrel.transform.position).sharedMaterial =
                 new Material(Shader.Find("Diffuse")) { name = "Barrel", color = new Color(0.3f, 0.5f, 0.3f) };
@@ -48,7 +48,7 @@ namespace Player
             vase.AddComponent<MeshRenderer>();
             anyGetDamage vd = vase.AddComponent<anyGetDamage>();
             vd.health = 30f;
-            vd.audioClips = new[] { ObjClip("vase_hit"), ObjClip("vase_break") };
+            vd.audioClips = new[] { Clip("vase_hit"), Clip("vase_break") };
             GameObject piece = Engine.Prefab("VasePiece");
             piece.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
             piece.AddComponent<Rigidbody>().mass = 1f;
@@ -97,7 +97,7 @@ namespace Player
             tr.partSys = ObjAt("RainDrops", rain.transform, rain.transform.position).AddComponent<ParticleSystem>();
             tr.partSys.emissionRate = 800f;
             tr.rainSnd = rain.AddComponent<AudioSource>();
-            tr.rainSnd.clip = ObjClip("rain");
+            tr.rainSnd.clip = Clip("rain");
             tr.rainSnd.loop = true;
             tr.rainSnd.playOnAwake = false;
             tr.timeStart = 2f;
@@ -119,7 +119,7 @@ namespace Player
             ObjAt("Floor1", wp, new Vector3(83.5f, 6f, 0f));
             Lift3D l3 = lift.AddComponent<Lift3D>();
             l3.speed = 10f;
-            l3.audioClips = new[] { ObjClip("lift_open"), ObjClip("lift_close"), ObjClip("lift_motor") };
+            l3.audioClips = new[] { Clip("lift_open"), Clip("lift_close"), Clip("lift_motor") };
             l3.doors = doors;
             GameObject ledge = ObjBox("Ledge", root, new Vector3(90f, 5.9f, 0f), new Vector3(10f, 0.2f, 10f), false);
             ledge.layer = 10;
@@ -133,7 +133,7 @@ namespace Player
             hrb.useGravity = false;
             hook.AddComponent<MeshRenderer>();
             hook.AddComponent<LineRenderer>();
-            hook.AddComponent<AudioSource>().clip = ObjClip("hook_winch");
+            hook.AddComponent<AudioSource>().clip = Clip("hook_winch");
             hook.audio.playOnAwake = false;
             hook.AddComponent<Hook>().lineBase = ObjAt("HookTop", root, new Vector3(99f, 13f, 0f)).transform;
 
@@ -175,7 +175,7 @@ namespace Player
             GameObject bottle = ObjBox("GasBottle", root, new Vector3(113.5f, 2.5f, 0f), new Vector3(0.6f, 2f, 0.6f), false);
             bottle.AddComponent<Rigidbody>().mass = 50f;
             bottle.AddComponent<MeshRenderer>();
-            bottle.AddComponent<AudioSource>().clip = ObjClip("bottle_clang");
+            bottle.AddComponent<AudioSource>().clip = Clip("bottle_clang");
             bottle.audio.playOnAwake = false;
             bottle.AddComponent<anyHitSound>();
             GameObject lost = ObjBox("CrateRespawn", root, new Vector3(117.5f, 2.5f, 0f), new Vector3(1f, 2f, 1f), false);
@@ -184,7 +184,7 @@ namespace Player
             anyGetDamage ld = lost.AddComponent<anyGetDamage>();
             ld.health = 1000f;
             ld.respawnSec = 3f;
-            ld.audioClips = new[] { ObjClip("crate_hit"), ObjClip("crate_break") };
+            ld.audioClips = new[] { Clip("crate_hit"), Clip("crate_break") };
         }
 
         // A swing door: trigger around it (SnapDoor) and the leaf, a kinematic body hinged at z 1.6, closed at yaw 90.
@@ -200,7 +200,7 @@ namespace Player
             sd.doorRigid.isKinematic = true;
             sd.touchTriggered = touch;
             sd.remoteCtrl = remote;
-            sd.audioClips = new[] { ObjClip(name + "_open"), ObjClip(name + "_close") };
+            sd.audioClips = new[] { Clip(name + "_open"), Clip(name + "_close") };
             return door;
         }
 
@@ -216,7 +216,7 @@ namespace Player
         {
             GameObject s = ObjBox(name, parent, pos, new Vector3(1f, 2.9f, 4f), true);
             s.AddComponent<MeshRenderer>();
-            s.AddComponent<AudioSource>().clip = ObjClip("switch_click");
+            s.AddComponent<AudioSource>().clip = Clip("switch_click");
             s.audio.playOnAwake = false;
             anySwitch sw = s.AddComponent<anySwitch>();
             sw.receivers = new[] { receiver };
@@ -245,6 +245,5 @@ namespace Player
             return ObjAt(name, parent, pos).AddComponent<MeshRenderer>();
         }
 
-        static AudioClip ObjClip(string name) { return AudioClip.Create(name, 22050, 1, 44100, false); }
     }
 }

@@ -6,12 +6,6 @@ using Xunit;
 
 public class ObjectTests
 {
-    static bool Until(Func<bool> done, float seconds)
-    {
-        for (float t = 0; t < seconds && !done(); t += 0.02f) Game.Wait(0.02f);
-        return done();
-    }
-
     // Places a player (feet at y - 1.45) and lets it settle a frame.
     static NewPlayerControl Put(string name, float x, float y = 1.45f)
     {
@@ -47,7 +41,7 @@ public class ObjectTests
         Damage("Barrel", 10f);
         Assert.NotNull(Game.Obj("partExplode(Clone)"));
         Assert.False(Game.Get<MeshRenderer>("BarrelMesh").enabled);
-        Assert.True(Until(() => Game.Get<MeshRenderer>("BarrelMesh").enabled, 4.1f));
+        Assert.True(Game.Until(() => Game.Get<MeshRenderer>("BarrelMesh").enabled, 4.1f));
         Assert.Equal(new Vector3(33f, 1f, 0f), barrel.transform.position); // back at its start, whole
         Assert.Equal(50f, barrel.health);
         Assert.True(barrel.boxColl.enabled && !barrel.capsColl.enabled);
@@ -55,14 +49,14 @@ public class ObjectTests
         Transform crate = Game.Obj("CrateExplode").transform;
         Put("Player1", 39f);
         Game.Do("press Fire1");
-        Assert.True(Until(() => crate.position.y > 20f, 2f));              // third shot: exploded, parked away
+        Assert.True(Game.Until(() => crate.position.y > 20f, 2f));              // third shot: exploded, parked away
         Game.Do("release Fire1");
         Game.Wait(4f);
         Assert.Equal(new Vector3(46f, 1f, 0f), crate.position);
 
         Put("Player1", 48f);
         Game.Do("press Fire1");
-        Assert.True(Until(() => Game.Obj("VasePiece(Clone)") != null, 1f));
+        Assert.True(Game.Until(() => Game.Obj("VasePiece(Clone)") != null, 1f));
         Game.Do("release Fire1");
         int pieces = Engine.SceneObjects().Count(g => g.name == "VasePiece(Clone)");
         Assert.InRange(pieces, 2, 4);
@@ -95,18 +89,18 @@ public class ObjectTests
         SnapDoor touch = Game.Get<SnapDoor>("DoorTouch");
         NewPlayerControl p1 = Put("Player1", 54f);
         Game.Do("axis Horizontal 1");
-        Assert.True(Until(() => touch.isOpen, 1f));
-        Assert.True(Until(() => p1.transform.position.x > 61f, 3f), "walked through");
+        Assert.True(Game.Until(() => touch.isOpen, 1f));
+        Assert.True(Game.Until(() => p1.transform.position.x > 61f, 3f), "walked through");
         Assert.InRange(Yaw("DoorTouch"), 0f, 45f);                         // swings away from the player, to +x
         Game.Do("axis Horizontal 0");
-        Assert.True(Until(() => !touch.isOpen, 1f));                        // shuts after the last one left
+        Assert.True(Game.Until(() => !touch.isOpen, 1f));                        // shuts after the last one left
 
         SnapDoor manual = Game.Get<SnapDoor>("DoorManual");
         Put("Player1", 62.5f);
         Game.Wait(0.5f);
         Assert.False(manual.isOpen);                                       // touch alone does not open it
         Game.Do("axis Vertical 1");
-        Assert.True(Until(() => manual.isOpen, 0.2f));
+        Assert.True(Game.Until(() => manual.isOpen, 0.2f));
         Game.Do("axis Vertical 0");
         Assert.InRange(Yaw("DoorOpen"), 0f, 10f);
         Game.NoExceptions();
@@ -121,7 +115,7 @@ public class ObjectTests
         SnapDoor touch = Game.Get<SnapDoor>("DoorTouch");
         Put("Player1", 61.4f);
         Game.Do("axis Horizontal -1");
-        Assert.True(Until(() => touch.isOpen, 1f));
+        Assert.True(Game.Until(() => touch.isOpen, 1f));
         Game.Do("axis Horizontal 0");
         Assert.True(touch.opensToLeft);
         Game.Wait(1.5f);
@@ -150,7 +144,7 @@ public class ObjectTests
         Game.Do("axis Vertical 0");
         Assert.Equal(1, lift.actFloor);
         Assert.Equal(0f, door0.position.z);                                // doors close on departure
-        Assert.True(Until(() => lift.direction == 0, 4f));
+        Assert.True(Game.Until(() => lift.direction == 0, 4f));
         Assert.Equal(7.1f, lift.transform.position.y, 1);
         Assert.True(p1.transform.position.y > 7f);                         // the rider came along
         Assert.Equal(6f, door1.position.z);
@@ -161,7 +155,7 @@ public class ObjectTests
         Game.Wait(0.1f);
         Game.Do("axis Vertical2 0");
         Assert.Equal(0, lift.actFloor);
-        Assert.True(Until(() => lift.direction == 0, 4f));
+        Assert.True(Game.Until(() => lift.direction == 0, 4f));
         Assert.Equal(1.1f, lift.transform.position.y, 1);
         Assert.Equal(6f, door0.position.z);
         Assert.Equal(0f, door1.position.z);
@@ -179,7 +173,7 @@ public class ObjectTests
         Put("Player2", 83.5f);
         Assert.Same(lift.transform, p2.parent);
         Game.Do("axis Horizontal2 1");
-        Assert.True(Until(() => p2.position.x > 86f, 1f));
+        Assert.True(Game.Until(() => p2.position.x > 86f, 1f));
         Game.Do("axis Horizontal2 0");
         Assert.Null(p2.parent);
 
@@ -187,7 +181,7 @@ public class ObjectTests
         Game.Do("axis Vertical3 1");
         Game.Wait(0.1f);
         Game.Do("axis Vertical3 0");
-        Assert.True(Until(() => lift.actFloor == 1 && lift.direction == 0, 4f));
+        Assert.True(Game.Until(() => lift.actFloor == 1 && lift.direction == 0, 4f));
         lift.activMsg(1);
         Assert.Equal(0, lift.direction);                                   // already at the top
 
@@ -196,7 +190,7 @@ public class ObjectTests
         Game.Do("axis Vertical 1");
         Game.Wait(0.1f);
         Game.Do("axis Vertical 0");
-        Assert.True(Until(() => p4.State == 80, 3f));
+        Assert.True(Game.Until(() => p4.State == 80, 3f));
         Game.NoExceptions();
     }
 
@@ -207,17 +201,17 @@ public class ObjectTests
         Hook hook = Game.Get<Hook>("Hook");
         NewPlayerControl p1 = Put("Player1", 99f);
         Game.Do("axis Vertical 1");
-        Assert.True(Until(() => hook.actPlayer == p1.transform, 0.2f));
-        Assert.True(Until(() => p1.transform.position.y > 8f, 2f), "pulled up");
-        Assert.True(Until(() => hook.actPlayer == null, 1f));              // thrown off at the top
+        Assert.True(Game.Until(() => hook.actPlayer == p1.transform, 0.2f));
+        Assert.True(Game.Until(() => p1.transform.position.y > 8f, 2f), "pulled up");
+        Assert.True(Game.Until(() => hook.actPlayer == null, 1f));              // thrown off at the top
         Assert.True(hook.paused);
         Assert.Null(hook.GetComponent<CharacterJoint>());
         Game.Do("axis Vertical 0");
-        Assert.True(Until(() => hook.transform.position.y <= 3.2f, 4f));   // back down after its pause
+        Assert.True(Game.Until(() => hook.transform.position.y <= 3.2f, 4f));   // back down after its pause
 
         Put("Player1", 99f);
         Game.Do("axis Vertical 1");
-        Assert.True(Until(() => hook.actPlayer != null, 0.2f));
+        Assert.True(Game.Until(() => hook.actPlayer != null, 0.2f));
         Game.Do("axis Vertical 0");                                        // letting go drops the player
         Game.Wait(0.04f);
         Assert.Null(hook.actPlayer);
@@ -230,14 +224,14 @@ public class ObjectTests
         Game.Start("lvl_sewer");
         NewPlayerControl p1 = Put("Player1", 93f, 7.45f);
         Game.Do("axis Horizontal 1");
-        Assert.True(Until(() => p1.transform.position.x > 100f, 0.5f));
+        Assert.True(Game.Until(() => p1.transform.position.x > 100f, 0.5f));
         Game.Do("axis Horizontal 0");
         Assert.Equal(102f, p1.transform.position.x, 0);                    // at warpGoal
 
         Warpdoor a = Game.Get<Warpdoor>("WarpdoorA"), b = Game.Get<Warpdoor>("WarpdoorB");
         Put("Player1", 104f);
         Game.Do("axis Vertical 1");
-        Assert.True(Until(() => p1.transform.position.y > 7f, 0.2f));
+        Assert.True(Game.Until(() => p1.transform.position.y > 7f, 0.2f));
         Game.Do("axis Vertical 0");
         Assert.Equal(89.5f, p1.transform.position.x, 1);                   // at the paired door
         Assert.Equal(1f, p1.transform.position.z);                         // still in cover: its own z kept
@@ -252,12 +246,12 @@ public class ObjectTests
     {
         Game.Start("lvl_sewer");
         NewPlayerControl p1 = Put("Player1", 115.5f, 3f);
-        Assert.True(Until(() => p1.State == 80, 1f));                      // fell in: dead
-        Assert.True(Until(() => !Engine.SceneObjects().Any(g => g.name == "Corpse(Clone)"), 1f));  // its ragdoll removed
+        Assert.True(Game.Until(() => p1.State == 80, 1f));                      // fell in: dead
+        Assert.True(Game.Until(() => !Engine.SceneObjects().Any(g => g.name == "Corpse(Clone)"), 1f));  // its ragdoll removed
 
         GameObject crate = Game.Obj("CrateRespawn");
         crate.transform.position = new Vector3(115.5f, 3f, 0f);
-        Assert.True(Until(() => !crate.collider.enabled, 1f));             // damage -1: hidden, coming back
+        Assert.True(Game.Until(() => !crate.collider.enabled, 1f));             // damage -1: hidden, coming back
         Game.Wait(3f);
         Assert.Equal(new Vector3(117.5f, 2.5f, 0f), crate.transform.position);
         Assert.True(crate.collider.enabled);
@@ -271,7 +265,7 @@ public class ObjectTests
         Transform buoy = Game.Obj("Buoy").transform;
         Put("Player1", 111f, 2.95f);                                       // on the gap's left ledge
         Shoot("Fire1");
-        Assert.True(Until(() => Game.Get<AudioSource>("GasBottle").isPlaying, 1f));   // shot off the ledge, it clanged
+        Assert.True(Game.Until(() => Game.Get<AudioSource>("GasBottle").isPlaying, 1f));   // shot off the ledge, it clanged
         Game.Wait(4.9f - Time.time);
         Assert.True(buoy.position.y > 2f);                                 // floats at the surface (rested at 0.5)
         LineRenderer rope = buoy.GetComponent<LineRenderer>();

@@ -7,17 +7,11 @@ using Xunit;
 
 public class PlayerTests
 {
-    static bool Until(Func<bool> done, float seconds)
-    {
-        for (float t = 0; t < seconds && !done(); t += 0.02f) Game.Wait(0.02f);
-        return done();
-    }
-
     // lvl_sewer opened alone (test mode: deathmatch, 4 players), played from the end of its start splash.
     static void StartLevel()
     {
         Game.Start("lvl_sewer");
-        Assert.True(Until(() => !Game.Obj("msgTex").activeSelf, 1f), "start splash did not end");
+        Assert.True(Game.Until(() => !Game.Obj("msgTex").activeSelf, 1f), "start splash did not end");
         Game.Wait(0.2f);
     }
 
@@ -70,7 +64,7 @@ public class PlayerTests
         Game.Wait(0.2f);
         Game.Do("release Jump1");
         Assert.True(p1.position.y > 3f, "no jump");
-        Assert.True(Until(() => Pl(1).State == 10 && p1.position.y < 1.5f, 1.5f), "did not land");
+        Assert.True(Game.Until(() => Pl(1).State == 10 && p1.position.y < 1.5f, 1.5f), "did not land");
 
         p1.position = new Vector3(-20f, -61f, 0f);               // off the map
         Game.Wait(0.1f);
@@ -86,10 +80,10 @@ public class PlayerTests
         Fire(1);
         Game.Wait(0.04f);
         Assert.Equal(1, Count("Bullet(Clone)"));
-        Assert.True(Until(() => Pl(2).State == 80, 1f), "Player2 not shot");   // one shot kills
+        Assert.True(Game.Until(() => Pl(2).State == 80, 1f), "Player2 not shot");   // one shot kills
         Assert.Equal(10, Pl(3).State);                           // the first collider took the bullet
         Assert.Equal(1, Main.Kills[1]);
-        Assert.True(Until(() => Count("Bullet(Clone)") == 0, 1.2f), "bullet outlived its lifetime");
+        Assert.True(Game.Until(() => Count("Bullet(Clone)") == 0, 1.2f), "bullet outlived its lifetime");
         Game.NoExceptions();
     }
 
@@ -101,7 +95,7 @@ public class PlayerTests
         lvl.respawnSec = 0.5f;                                   // shorter waits after the first box
         Func<BoxAmmo[]> outBoxes = () => lvl.ammoBoxes.Select(t => t.GetComponent<BoxAmmo>()).Where(b => b.collider.enabled).ToArray();
         Assert.Empty(outBoxes());                                // all start hidden, MainLvlObjects brings them out
-        Assert.True(Until(() => outBoxes().Length == lvl.ammoAtOneTime, 15f), "fewer boxes than ammoAtOneTime");
+        Assert.True(Game.Until(() => outBoxes().Length == lvl.ammoAtOneTime, 15f), "fewer boxes than ammoAtOneTime");
 
         BoxAmmo box = outBoxes()[0];
         box.actObjClass = 0; box.actObj = 1; box.actRounds = 6;  // its draw: the shotgun
@@ -124,7 +118,7 @@ public class PlayerTests
         Assert.Equal(0, p1.actGun);
         Assert.True(p1.Gun.activeSelf && p1.actGunObj == null);
 
-        Assert.True(Until(() => outBoxes().Length == lvl.ammoAtOneTime, 15f), "no box came back");
+        Assert.True(Game.Until(() => outBoxes().Length == lvl.ammoAtOneTime, 15f), "no box came back");
         Game.NoExceptions();
     }
 
@@ -140,7 +134,7 @@ public class PlayerTests
         Assert.Equal(0, Count("Bullet(Clone)"));
         Game.Wait(0.5f);
         Assert.True(p2.transform.position.x > -6.5f, "not pushed");
-        Assert.True(Until(() => p2.State == 20, 0.6f), "not up after 1 s");
+        Assert.True(Game.Until(() => p2.State == 20, 0.6f), "not up after 1 s");
 
         Game.Do("axis Horizontal -0.5");                         // turned away: no punch, a shot instead
         Game.Wait(0.1f);
@@ -170,7 +164,7 @@ public class PlayerTests
         GameObject grenade = Game.Obj("throwObj");
         Assert.Null(grenade.transform.parent);
         Assert.True(grenade.rigidbody.velocity.x > 1f, "not thrown forward");
-        Assert.True(Until(() => grenade == null, 3f), "no explosion");
+        Assert.True(Game.Until(() => grenade == null, 3f), "no explosion");
         Assert.Equal(80, Pl(2).State);                           // in the radius: dead, credited to the thrower's team
         Assert.Equal(1, Main.Kills[1]);
         Assert.Equal(10, p1.State);                              // out of the radius
@@ -184,19 +178,19 @@ public class PlayerTests
         StartLevel();
         Fire(1);
         NewPlayerControl p2 = Pl(2);
-        Assert.True(Until(() => !p2.gameObject.activeSelf, 0.5f), "Player2 not dead");
+        Assert.True(Game.Until(() => !p2.gameObject.activeSelf, 0.5f), "Player2 not dead");
         GameObject corpse = Engine.SceneObjects().Single(g => g.name == "Corpse(Clone)");
         Transform hips = corpse.transform.Find("Armature/mixamorig_Hips");
         Assert.Contains(hips, Game.Get<Camera3>("_MainCam").Objects);   // the camera tracks the ragdoll
         Assert.True(corpse.transform.Find("AudioPlayer").audio.isPlaying, "no scream");
-        Assert.True(Until(() => p2.gameObject.activeSelf && p2.State == 10, 2.1f), "no respawn");
+        Assert.True(Game.Until(() => p2.gameObject.activeSelf && p2.State == 10, 2.1f), "no respawn");
         float x = p2.transform.position.x;                       // at a start position, x scattered by 10 %
         Assert.Contains(Main.playerPos, s => Mathf.Abs(x - s.x) <= Mathf.Abs(s.x) * 0.1f + 1f);   // (or pushed off a player there)
         p2.damageObject(new float[] { 3, 3, 22, 1, 1 });         // unhurt for antiSpawnKill
         Assert.Equal(10, p2.State);
         Game.Wait(2f);
         Assert.InRange(hips.position.y, 0.9f, 1.1f);            // landed on the floor
-        Assert.True(Until(() => corpse == null, 6f), "ragdoll not removed");
+        Assert.True(Game.Until(() => corpse == null, 6f), "ragdoll not removed");
         Game.NoExceptions();
     }
 
@@ -243,7 +237,7 @@ public class PlayerTests
         p1.GotHit();
         Assert.Equal(80, p1.State);
         Assert.Equal(1, Main.Kills[2]);
-        Assert.True(Until(() => p1.State == 10, 2.2f), "no respawn");
+        Assert.True(Game.Until(() => p1.State == 10, 2.2f), "no respawn");
         Assert.Equal(1f, p1.health);
 
         Put(1, -20f);
@@ -253,9 +247,9 @@ public class PlayerTests
         Assert.Equal(30, p1.State);
         Game.Do("axis Horizontal 0");
         Game.Do("axis Vertical 0");
-        Assert.True(Until(() => p1.State != 30, 0.5f), "roll did not end");
+        Assert.True(Game.Until(() => p1.State != 30, 0.5f), "roll did not end");
         Assert.InRange(t.position.x, -13f, -11f);
-        Assert.True(Until(() => p1.State == 10, 1f), "did not stand up after the roll");
+        Assert.True(Game.Until(() => p1.State == 10, 1f), "did not stand up after the roll");
         Game.NoExceptions();
     }
 
@@ -270,7 +264,7 @@ public class PlayerTests
         Fire(1, 0.5f);                                           // held: automatic fire every 0.09 s
         Assert.InRange(16 - p1.gunRounds, 5, 6);
         Assert.False(smg.collider.enabled);                      // own timer: back after respawnSec
-        Assert.True(Until(() => smg.collider.enabled, 1f), "box did not come back");
+        Assert.True(Game.Until(() => smg.collider.enabled, 1f), "box did not come back");
 
         BoxAmmo grenade = TakeBox(1, new[] { false, false, false }, new[] { true }, new[] { false });
         Assert.Equal("Grenade", grenade.textMesh.text);
@@ -300,18 +294,18 @@ public class PlayerTests
         Pl(2).teamID = 1;                                        // Player2 joins Player1's team
         Game.Get<PlayerGames>("Player2").teamID = 1;
         Fire(1);
-        Assert.True(Until(() => Pl(3).State == 80, 1f), "bullet did not pass the teammate");
+        Assert.True(Game.Until(() => Pl(3).State == 80, 1f), "bullet did not pass the teammate");
         Assert.Equal(10, Pl(2).State);
         Assert.Equal(1, Main.Kills[1]);
         Game.Wait(0.5f);
         Pl(1).friendlyFire = true;
         Fire(1);
-        Assert.True(Until(() => Pl(2).State == 80, 1f), "friendly fire did not hit");
+        Assert.True(Game.Until(() => Pl(2).State == 80, 1f), "friendly fire did not hit");
         Assert.Equal(1, Main.Kills[1]);                          // a teammate's kill is not scored
         Game.Do("axis Horizontal -0.5");                         // a shot into the wall: sparks
         Game.Wait(0.6f);
         Fire(1);
-        Assert.True(Until(() => Count("Sparks(Clone)") == 1, 1f), "no impact on the wall");
+        Assert.True(Game.Until(() => Count("Sparks(Clone)") == 1, 1f), "no impact on the wall");
         Game.NoExceptions();
     }
 

@@ -6,17 +6,6 @@ using Xunit;
 
 public class SinglePlayerTests
 {
-    // Runs frames until the condition holds; false if it never did within the time.
-    static bool Until(Func<bool> done, float seconds)
-    {
-        for (float t = 0; t < seconds; t += 0.02f)
-        {
-            if (done()) return true;
-            Game.Wait(0.02f);
-        }
-        return done();
-    }
-
     static void Put(string name, float x)
     {
         Transform t = Game.Obj(name).transform;
@@ -37,25 +26,25 @@ public class SinglePlayerTests
         Assert.True(enemy.right.x > 0.9f);                       // faces away from Player1
 
         Put("Player1", 24f);                                     // comes up behind it
-        Assert.True(Until(() => enemy.right.x < -0.9f, 0.5f), "enemy did not turn");
+        Assert.True(Game.Until(() => enemy.right.x < -0.9f, 0.5f), "enemy did not turn");
 
         Put("Player1", 4f);                                      // far ahead: it runs up
-        Assert.True(Until(() => enemy.position.x < 25f, 4f), "enemy did not run up");
+        Assert.True(Game.Until(() => enemy.position.x < 25f, 4f), "enemy did not run up");
         Assert.True(ai.seesPlayer);
         Game.Do("axis Vertical -1");                             // a ducked player is below its gun line: it ducks
-        Assert.True(Until(() => ((BoxCollider)enemy.collider).size.y == 1.9f, 4f), "enemy did not duck");
+        Assert.True(Game.Until(() => ((BoxCollider)enemy.collider).size.y == 1.9f, 4f), "enemy did not duck");
 
         Game.Do("axis Vertical 0");
         Game.Do("axis Horizontal 1");                            // turn towards it, then shoot
         Game.Wait(0.1f);
         Game.Do("axis Horizontal 0");
         Game.Do("press Fire1");
-        Assert.True(Until(() => enemy == null, 1f), "enemy not killed");
+        Assert.True(Game.Until(() => enemy == null, 1f), "enemy not killed");
         Game.Do("release Fire1");
         Assert.Equal(0, nest.childCount);
         Assert.Contains(Engine.SceneObjects(), g => g.name.StartsWith("Corpse") && g.layer == 11);
 
-        Assert.True(Until(() => nest.childCount == 1, 8f), "no new enemy");   // respawn after 2 to 7 s
+        Assert.True(Game.Until(() => nest.childCount == 1, 8f), "no new enemy");   // respawn after 2 to 7 s
         Game.Wait(7f);
         Assert.Equal(1, nest.childCount);                        // never more than maxEnemies
         Assert.DoesNotContain("Error", Game.Log());
@@ -93,7 +82,7 @@ public class SinglePlayerTests
         Game.Do("axis Horizontal 0");
 
         Put("Player1", 24f);                                     // behind an enemy: it turns and shoots
-        Assert.True(Until(() => player.State == 80, 5f), "player not shot");
+        Assert.True(Game.Until(() => player.State == 80, 5f), "player not shot");
         Game.Wait(2.8f);                                         // death: the level reloads after 3 s
         Assert.Same(player, Game.Get<NewPlayerControl>("Player1"));
         Game.Wait(0.4f);
@@ -129,7 +118,7 @@ public class SinglePlayerTests
         Assert.Equal(start.x, cam.position.x);
         Vector3 rest = cam.position;
         Game.Get<MainFX>("_MainScript1P").explode(new Vector3(-20f, 1f, 0f));
-        Assert.True(Until(() => cam.position != rest, 0.2f), "no shake");
+        Assert.True(Game.Until(() => cam.position != rest, 0.2f), "no shake");
         Game.Wait(0.5f);
         Assert.Equal(rest.x, cam.position.x);                    // put back where it was
         Game.Wait(2f);

@@ -184,7 +184,8 @@ namespace UnityEngine
             }
         }
 
-        // Instantiate: copies the hierarchy, its components and their fields; references into the copied hierarchy point at the copies.
+        // Instantiate: copies the hierarchy, its components and their serialized fields (a script's public and [SerializeField] ones);
+        // references into the copied hierarchy point at the copies.
         internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             GameObject src = original as GameObject ?? ((Component)original).gameObject;
@@ -225,7 +226,8 @@ namespace UnityEngine
             if (from is Behaviour b) ((Behaviour)to).SetEnabledSilently(b.enabled);
             for (Type t = from.GetType(); t.Assembly != typeof(Object).Assembly || (t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Transform)); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    f.SetValue(to, MapValue(f.GetValue(from), map));
+                    if (t.Assembly == typeof(Object).Assembly || (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), false))
+                        f.SetValue(to, MapValue(f.GetValue(from), map));
         }
         static object MapValue(object v, Dictionary<Object, Object> map)
         {
