@@ -29,7 +29,7 @@ namespace UnityEngine
         public bool loop;
         public bool playOnAwake = true;
         public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
-        float vol = 1f, pit = 1f, startTime, shotEnd = -1f;
+        float vol = 1f, pit = 1f, startTime;
         bool playing;
 
         public float volume { get { return vol; } set { vol = Mathf.Clamp01(value); } }
@@ -48,7 +48,7 @@ namespace UnityEngine
             {
                 if (!Live) Stop();
                 if (playing && !loop && (clip == null || Time.time >= startTime + Duration(clip))) playing = false;
-                return playing || Time.time < shotEnd;
+                return playing;
             }
         }
 
@@ -71,19 +71,8 @@ namespace UnityEngine
         public void Stop()
         {
             playing = false;
-            shotEnd = -1f;
         }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (!Live || clip == null) return;
-            shotEnd = Mathf.Max(shotEnd, Time.time + Duration(clip));
-        }
-
-        void OnEnable()
-        {
-            if (playOnAwake && clip != null) Play();
-        }
     }
 
     // Parameters live in one table per animator; a copy made by Instantiate starts with an empty table, as in Unity.
@@ -112,11 +101,8 @@ namespace UnityEngine
         }
 
         public void SetBool(string name, bool value) { Params[name] = value; }
-        public bool GetBool(string name) { return Get(name) is bool b && b; }
         public void SetFloat(string name, float value) { Params[name] = value; }
-        public float GetFloat(string name) { return Get(name) is float f ? f : 0f; }
         public void SetInteger(string name, int value) { Params[name] = value; }
-        public int GetInteger(string name) { return Get(name) is int i ? i : 0; }
         public void SetTrigger(string name) { Params[name] = true; }
         public void ResetTrigger(string name) { Params[name] = false; }
 
@@ -142,7 +128,6 @@ namespace UnityEngine
         public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
         public bool orthographic;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
-        public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0.02f);
         float fixedAspect = -1f;
 
         public Rect pixelRect
@@ -160,7 +145,6 @@ namespace UnityEngine
             set { fixedAspect = value; }
         }
 
-        public void ResetAspect() { fixedAspect = -1f; }
 
         // Camera space: x right, y up, z along the view; the viewport's center is the camera's axis.
         public Vector3 WorldToScreenPoint(Vector3 position)
@@ -263,17 +247,14 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         Vector3[] points = new Vector3[2];
-        public bool useWorldSpace = true;
         public float startWidth { get; private set; } = 1f;
         public float endWidth { get; private set; } = 1f;
         public Color startColor { get; private set; } = Color.white;
         public Color endColor { get; private set; } = Color.white;
-        public int vertexCount { get { return points.Length; } }
 
         public void SetVertexCount(int count) { System.Array.Resize(ref points, Mathf.Max(count, 0)); }
         public Vector3 GetPosition(int index) { return points[index]; }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
 
         public void SetPosition(int index, Vector3 position)
         {
@@ -289,7 +270,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float emissionRate = 10f, duration = 5f, startLifetime = 5f;
-        public bool enableEmission = true, loop = true, playOnAwake = true;
+        public bool loop = true;
         public Color startColor = Color.white;
         bool playing;
         float startTime;
@@ -321,11 +302,6 @@ namespace UnityEngine
             if (withChildren)
                 foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.Stop(false);
         }
-
-        void OnEnable()
-        {
-            if (playOnAwake) Play(false);
-        }
     }
 
     // The legacy emitter: each Emit() adds particles that live minEnergy..maxEnergy seconds.
@@ -351,7 +327,6 @@ namespace UnityEngine
             for (int i = 0; i < count; i++) deaths.Add(Time.time + Random.Range(minEnergy, maxEnergy));
         }
 
-        public void ClearParticles() { deaths.Clear(); }
     }
 
     public class Projector : Behaviour

@@ -33,7 +33,6 @@ namespace UnityEngine
             scenes.RemoveAll(s => s.name == name);
             scenes.Add((name, build));
         }
-        internal static int SceneCount { get { return scenes.Count; } }
         internal static string SceneName(int index) { return index >= 0 && index < scenes.Count ? scenes[index].name : null; }
         internal static void RequestLoad(string name)
         {

@@ -42,11 +42,9 @@ namespace UnityEngine
         internal static void EndFrame() { buttons.EndFrame(); keys.EndFrame(); }
 
         public static float GetAxisRaw(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
-        public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
         public static bool GetButton(string buttonName) { return buttons.held.Contains(buttonName); }
         public static bool GetButtonDown(string buttonName) { return buttons.down.Contains(buttonName); }
         public static bool GetButtonUp(string buttonName) { return buttons.up.Contains(buttonName); }
-        public static bool GetKey(KeyCode key) { return keys.held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keys.down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return keys.up.Contains(key); }
     }

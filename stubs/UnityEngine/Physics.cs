@@ -186,7 +186,6 @@ namespace UnityEngine
             return names = n;
         }
         public static int NameToLayer(string name) { return Array.IndexOf(Names(), name); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? Names()[layer] ?? "" : ""; }
     }
 
     public static class Physics

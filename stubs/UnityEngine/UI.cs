@@ -5,28 +5,10 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public class Canvas : Behaviour
-    {
-        public int sortingOrder;
-    }
+    public class Canvas : Behaviour { }
 
-    // Anchored position is kept as the local position's x and y (anchors at the pivot of the parent).
-    public class RectTransform : Transform
-    {
-        public Vector2 sizeDelta = new Vector2(100f, 100f);
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
-
-        public Vector2 anchoredPosition
-        {
-            get { return new Vector2(localPosition.x, localPosition.y); }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
-
-        public Rect rect
-        {
-            get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
-        }
-    }
+    // A UI object's transform: AddComponent<RectTransform>() takes the place of its Transform.
+    public class RectTransform : Transform { }
 }
 
 namespace UnityEngine.Events
@@ -38,8 +20,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
 
         public void Invoke()
         {
@@ -50,11 +30,7 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public class BaseEventData
-    {
-        public bool used { get; private set; }
-        public void Use() { used = true; }
-    }
+    public class BaseEventData { }
 
     public abstract class UIBehaviour : MonoBehaviour
     {
@@ -89,38 +65,21 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
-    public class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
         public int fontSize = 14;
-        public Font font;
-        public FontStyle fontStyle;
-        public TextAnchor alignment;
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
-        float fill = 1f;
-
-        public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
     }
 
     public class Selectable : UIBehaviour
     {
-        public bool interactable = true;
-        public Graphic targetGraphic;
-
-        // Without a target graphic set, the Image on the same object is the one tinted.
-        public Image image
-        {
-            get { return targetGraphic as Image ?? GetComponent<Image>(); }
-            set { targetGraphic = value; }
-        }
-
-        public virtual bool IsInteractable() { return interactable; }
+        // The Image on the same object is the one the button tints.
+        public Image image { get { return GetComponent<Image>(); } }
     }
 
     public class Button : Selectable
@@ -132,17 +91,12 @@ namespace UnityEngine.UI
         // A submit (Enter or a click) on the selected button runs its listeners.
         public virtual void OnSubmit(BaseEventData eventData)
         {
-            if (IsActive() && IsInteractable()) onClick.Invoke();
+            if (IsActive()) onClick.Invoke();
         }
     }
 
     public class Toggle : Selectable
     {
         public bool isOn;
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            if (IsActive() && IsInteractable()) isOn = !isOn;
-        }
     }
 }
