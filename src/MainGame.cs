@@ -417,20 +417,20 @@ public class MainGame : MonoBehaviour
 				int firsthighestScore = -999;
 				int sametimeCounter = 0;
 				
-				for(int i=1; i<=anzPlayer; i++)
+				for(int i=1; i<=4; i++)
 				{
 					// With strict comparison, the lower player number keeps the lead on a tie, and
 					// drawGame covers that case.
-					if(Scores[i] > firsthighestScore)
+					if(Scores[i] > firsthighestScore && System.Array.IndexOf(teamPlayer, i, 1, anzPlayer) >= 0)
 					{
 						firsthighestScore = Scores[i];
 						winner = i;
 					}
 				}
 				
-				for(int i=1; i<=anzPlayer; i++)
+				for(int i=1; i<=4; i++)
 				{
-					if(Scores[i] == firsthighestScore)
+					if(Scores[i] == firsthighestScore && System.Array.IndexOf(teamPlayer, i, 1, anzPlayer) >= 0)
 					{
 						sametimeCounter++;
 					}
@@ -446,18 +446,18 @@ public class MainGame : MonoBehaviour
 				int firsthighestScore = 999;
 				int sametimeCounter = 0;
 				
-				for(int i=1; i<=anzPlayer; i++)
+				for(int i=1; i<=4; i++)
 				{
-					if(Scores[i] < firsthighestScore)
+					if(Scores[i] < firsthighestScore && System.Array.IndexOf(teamPlayer, i, 1, anzPlayer) >= 0)
 					{
 						firsthighestScore = Scores[i];
 						winner = i;
 					}
 				}
 				
-				for(int i=1; i<=anzPlayer; i++)
+				for(int i=1; i<=4; i++)
 				{
-					if(Scores[i] == firsthighestScore)
+					if(Scores[i] == firsthighestScore && System.Array.IndexOf(teamPlayer, i, 1, anzPlayer) >= 0)
 					{
 						sametimeCounter++;
 					}

@@ -292,14 +292,15 @@ public class MatchTests
     }
 
     // Time out: the top score wins; kills do not count as downloads or bomb kills, so equal stats are a draw;
-    // in time-bomb mode the lowest score loses.
+    // in time-bomb mode the lowest score loses. A team numbered above the player count is counted too.
     [Fact]
     public void TimeOut_WinnerOrDraw()
     {
-        foreach (var (mode, killer, result) in new[] { (0, 1, "Player 1 won!"), (1, 1, "Win Win Situation."),
-            (3, 1, "Win Win Situation."), (3, 0, "Player 2 lost!") })
+        foreach (var (mode, killer, result, teams) in new[] { (0, 1, "Player 1 won!", (int[])null),
+            (1, 1, "Win Win Situation.", null), (3, 1, "Win Win Situation.", null), (3, 0, "Player 2 lost!", null),
+            (0, 3, "Team Orchid won!", new[] { 0, 3, 2, 3, 4 }) })
         {
-            MainGame g = Match(mode);
+            MainGame g = Match(mode, 2, teams);
             Pl(2).Kill(killer);
             g.gameTime = 1;
             Game.Wait(4.1f);
