@@ -90,13 +90,13 @@ public class ObjectTests
         NewPlayerControl p1 = Put("Player1", 54f);
         Game.Do("axis Horizontal 1");
         Assert.True(Game.Until(() => touch.isOpen, 1f));
-        Assert.True(Game.Until(() => p1.transform.position.x > 61f, 3f), "walked through");
+        Assert.True(Game.Until(() => p1.transform.position.x > 62.5f, 3f), "walked through, into the manual door");
         Assert.InRange(Yaw("DoorTouch"), 0f, 45f);                         // swings away from the player, to +x
         Game.Do("axis Horizontal 0");
+        Assert.Equal(0f, p1.transform.position.z);                         // the leaf pushed it along x or y only
         Assert.True(Game.Until(() => !touch.isOpen, 1f));                        // shuts after the last one left
 
         SnapDoor manual = Game.Get<SnapDoor>("DoorManual");
-        Put("Player1", 62.5f);
         Game.Wait(0.5f);
         Assert.False(manual.isOpen);                                       // touch alone does not open it
         Game.Do("axis Vertical 1");

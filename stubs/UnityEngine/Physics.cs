@@ -277,7 +277,7 @@ namespace UnityEngine
                         if (ReferenceEquals(rbs[k], rb) || cs[k].isTrigger) continue;
                         Vector3 d = Overlap(bs[i], bs[k]);
                         if (d.x <= 1e-5f || d.y <= 1e-5f || d.z <= 1e-5f) continue;
-                        int ax = d.x <= d.y && d.x <= d.z ? 0 : d.y <= d.z ? 1 : 2;
+                        int ax = d.x <= d.y ? 0 : 1; // along x or y: bodies meet on the x-y plane, z is the scripts' own
                         float sign = bs[i].center[ax] < bs[k].center[ax] ? -1f : 1f;
                         Vector3 push = Vector3.zero;
                         push[ax] = sign * d[ax];
