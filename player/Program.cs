@@ -55,18 +55,21 @@ namespace Player
                 case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); return "";
                 case "click": return Click(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);
                 case "toggle":
-                    Toggle t = Named(w[1])?.GetComponent<Toggle>();
-                    if (t == null) return "no toggle " + w[1];
+                    Toggle t = Named(Rest(w))?.GetComponent<Toggle>();
+                    if (t == null) return "no toggle " + Rest(w);
                     t.isOn = !t.isOn;
                     return "";
                 case "screen": return Screen();
                 case "where":
-                    GameObject g = Named(w[1]);
-                    return g == null ? "no object " + w[1] : g.name + " at " + g.transform.position + (g.activeInHierarchy ? " active" : " inactive");
+                    GameObject g = Named(Rest(w));
+                    return g == null ? "no object " + Rest(w) : g.name + " at " + g.transform.position + (g.activeInHierarchy ? " active" : " inactive");
                 case "log": return Log();
                 default: return "unknown command " + w[0];
             }
         }
+
+        // The words after the command: an object's name, which may hold spaces ("Cam 1P").
+        static string Rest(string[] w) { return string.Join(" ", w.Skip(1)); }
 
         // The named scene object, active or not (the active one first).
         public static GameObject Named(string name)

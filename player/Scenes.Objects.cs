@@ -37,11 +37,7 @@ namespace Player
             br.endColor = Color.red;
             br.blinkColor = Color.yellow;
 
-            // Crate that explodes and reappears at its place.
-            BoxExplode crate = ObjBox("CrateExplode", root, new Vector3(46f, 1f, 0f), new Vector3(1.5f, 2f, 1.5f), false).AddComponent<BoxExplode>();
-            crate.gameObject.AddComponent<MeshRenderer>();
-            crate.ammoPos = new Vector2[0];
-            crate.respawnSec = 4f;
+            ObjCrate(root, 46f);
 
             // Vase: breaks into 2-4 pieces with dust and its break sound.
             GameObject vase = ObjBox("Vase", root, new Vector3(54f, 1f, 0f), new Vector3(0.8f, 2f, 0.8f), false);
@@ -185,6 +181,15 @@ namespace Player
             ld.health = 1000f;
             ld.respawnSec = 3f;
             ld.audioClips = new[] { Clip("crate_hit"), Clip("crate_break") };
+        }
+
+        // CrateExplode: a crate on the floor at x that explodes and reappears at its place.
+        static void ObjCrate(Transform parent, float x)
+        {
+            BoxExplode crate = ObjBox("CrateExplode", parent, new Vector3(x, 1f, 0f), new Vector3(1.5f, 2f, 1.5f), false).AddComponent<BoxExplode>();
+            crate.gameObject.AddComponent<MeshRenderer>();
+            crate.ammoPos = new Vector2[0];
+            crate.respawnSec = 4f;
         }
 
         // A swing door: trigger around it (SnapDoor) and the leaf, a kinematic body hinged at z 1.6, closed at yaw 90.

@@ -9,10 +9,12 @@ namespace Player
     {
         // Floor top at y = 0 from x -30 to 60 (walls at both ends). Player1 starts at x 0; the exit door to "final"
         // stands behind it at x -12 (stand in it and push up); the enemy nest at x 30 keeps one AI enemy alive,
-        // facing away (+x) until the player comes up behind it.
+        // facing away (+x) until the player comes up behind it. Left of the door, at x -25, an exploding crate as in the
+        // level (its explosion shakes the camera).
         public static void Start1P()
         {
-            LvlBlock("Floor", new Vector3(15f, -0.5f, 0f), new Vector3(90f, 1f, 10f));
+            // In 10-wide tiles, as in the level: the crate's blast sends damage along a line to each collider's centre.
+            for (int x = -30; x < 60; x += 10) LvlBlock("Floor", new Vector3(x + 5f, -0.5f, 0f), new Vector3(10f, 1f, 10f));
             LvlBlock("Wall Left", new Vector3(-30.5f, 5f, 0f), new Vector3(1f, 12f, 10f));
             LvlBlock("Wall Right", new Vector3(60.5f, 5f, 0f), new Vector3(1f, 12f, 10f));
 
@@ -65,6 +67,8 @@ namespace Player
             dc.size = new Vector3(2f, 4f, 3f);
             dc.isTrigger = true;
             door.AddComponent<DoorExit>().nextLvl = "final";
+
+            ObjCrate(null, -25f);
         }
     }
 }

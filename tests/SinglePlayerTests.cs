@@ -117,7 +117,7 @@ public class SinglePlayerTests
         Assert.True(Math.Abs(cam.position.y - player1.position.y) < 0.1f);
         Assert.Equal(start.x, cam.position.x);
         Vector3 rest = cam.position;
-        Game.Get<MainFX>("_MainScript1P").explode(new Vector3(-20f, 1f, 0f));
+        Game.Get<MainFX>("_MainScript1P").explode(new Vector3(-18f, 1f, 0f));   // clear of the player and the crate
         Assert.True(Game.Until(() => cam.position != rest, 0.2f), "no shake");
         Game.Wait(0.5f);
         Assert.Equal(rest.x, cam.position.x);                    // put back where it was
