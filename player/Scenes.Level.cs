@@ -7,7 +7,7 @@ namespace Player
 {
     public static partial class Scenes
     {
-        // Floor top at y = 0 from x -28 to 130 (walls at both ends; a pit to fall out of at x -30..-28). Main area x -30..20: Player1 at x -20, Player2 -8,
+        // Floor top at y = 0 from x -28 to 130 (walls at both ends). Main area x -30..20: Player1 at x -20, Player2 -8,
         // Player3 4, Player4 14 (all facing +x); the laptop at x -14; ammo boxes at x -26, -2 and 9; a cover wall behind
         // x -15..-11 (z 1.6..2.6); a low ceiling over x 16..20 (bottom 2.4) to pass ducked or rolling; a barrier over
         // x 25..26 (top 2.4) that ends the start positions' shots along +x and is jumped over. The time bomb appears at
@@ -15,7 +15,7 @@ namespace Player
         public static void Level()
         {
             // The floor in 10-wide tiles: an explosion sends damage along a line to each collider's centre (MainFX.damageObj),
-            // so one long floor would draw that line through players far away.
+            // so one long floor would draw that line through players far away. The pit at x -30..-28 is left to fall out of.
             LvlBlock("Floor", new Vector3(-24f, -0.5f, 0f), new Vector3(8f, 1f, 10f));
             for (int x = -20; x < 130; x += 10) LvlBlock("Floor", new Vector3(x + 5f, -0.5f, 0f), new Vector3(10f, 1f, 10f));
             LvlBlock("Wall Left", new Vector3(-30.5f, 15f, 0f), new Vector3(1f, 30f, 10f));
