@@ -126,7 +126,8 @@ namespace Player
             lt.spawnLight = LvlLightPrefab("laptopSpawnLight", 1f);
             lt.spawnLightColor = Color.green;
 
-            // Ammo boxes: filled from MainLvlObjects' lists, which keeps ammoAtOneTime of them out.
+            // Ammo boxes: filled from MainLvlObjects' lists, which keeps ammoAtOneTime of them out; their own lists are
+            // empty, as an inspector keeps them.
             Transform boxes = new GameObject("BoxesAmmo").transform;
             float[] boxX = { -26f, -2f, 9f };
             for (int i = 0; i < boxX.Length; i++)
@@ -140,6 +141,7 @@ namespace Player
                 b.AddComponent<AudioSource>().clip = LvlClip("ammo_pickup", 0.5f);
                 BoxAmmo ba = b.AddComponent<BoxAmmo>();
                 ba.MainscriptFill = true;
+                ba.guns = ba.secWeapons = ba.objects = new bool[0];
                 ba.respawnSec = 10f;
                 GameObject label = new GameObject("Text");
                 label.transform.parent = b.transform;

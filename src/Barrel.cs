@@ -97,7 +97,7 @@ public class Barrel : MonoBehaviour
 		StopCoroutine("blink");
 		body.renderer.material.color = startColor;
 		body.enabled = false;
-		rigidbody.isKinematic = true; collider.enabled = false;
+		rigidbody.isKinematic = true; boxColl.enabled = false; capsColl.enabled = false;
 		yield return new WaitForSeconds(respawnSec);
 		transform.position = startPos; transform.rotation = startRot; health = startHealth;
 		rigidbody.isKinematic = false;  boxColl.enabled = true; capsColl.enabled = false;

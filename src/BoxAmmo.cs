@@ -62,6 +62,7 @@ public class BoxAmmo : MonoBehaviour
 		if(boxCount == 0)
 		{
 			Destroy(transform.gameObject);
+			return;
 		}
 		else
 		{

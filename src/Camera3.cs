@@ -38,7 +38,7 @@ public class Camera3 : MonoBehaviour
 			camera.rect = new Rect(0f,0.15f,1f,0.7f);
 		}
 		if (parallaxBG != null){
-			parallaxOffset = parallaxBG.position - transform.position;
+			parallaxOffset = parallaxBG.position - transform.position * (1 - parallaxPower);
 		}
 	}
 	IEnumerator WaitAfterStart() {
@@ -105,11 +105,11 @@ public class Camera3 : MonoBehaviour
 				SetCameraPos ();
 				SetCameraSize ();
 				if (parallaxBG != null){
-					// The background moves by a negative fraction of the camera position, so it
-					// drifts against the camera.
-					parallaxBG.position = (transform.position + parallaxOffset) * -parallaxPower;
+					// The background follows the camera by 1 - parallaxPower of its movement, so it
+					// drifts slowly against the view.
+					parallaxBG.position = transform.position * (1 - parallaxPower) + parallaxOffset;
 				}
-			} else {
+			} else if (onlyPlayer != null) {
 				// With one player the camera zooms to a fixed size of 4 and follows onlyPlayer.
 				camera.orthographicSize = Mathf.SmoothDamp(camera.orthographicSize, 4.0f, ref camVelo, smoothTime);
 				transform.position = Vector3.SmoothDamp(transform.position, onlyPlayer.position, ref currentVelo, smoothTime);

@@ -43,7 +43,7 @@ public class CameraFollowAll : MonoBehaviour
 				checkout.text = "xFull ";
 				camCenter.x = startPos.x;
 			}	
-			else if(camera.orthographicSize >= minCamSize*1f && camCenter.x*xMod >= xMax*xMod) // Wenn gezoomt und es geht links rechts über sichtbare Spielfeld
+			else if(camera.orthographicSize >= minCamSize*1f && camCenter.x*xMod >= xMax) // Wenn gezoomt und es geht links rechts über sichtbare Spielfeld
 			{
 				checkout.text = "xLock ";
 				// The added term shrinks as the view grows, e.g. size 8 adds 1 and size 4 adds 2.

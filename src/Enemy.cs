@@ -72,7 +72,7 @@ public class Enemy : MonoBehaviour
  /// On entry level selects a row of maEnemyPerc; it is then replaced by the rolled tier 0 to 5.
  /// </summary>
  void Start () {
-  int rp = Random.Range(0, 100);
+  int rp = Random.Range(1, 101);
   int sum = 0;
   int maTmp = 0;
 
@@ -88,7 +88,7 @@ public class Enemy : MonoBehaviour
    maTmp++;
   }
 
-  // rp 0 skips the loop, which also gives tier 0.
+  // rp is at least 1, so the loop always runs and this never applies.
   if(maTmp == 0) {
    maTmp = 1;
   }

@@ -113,8 +113,8 @@ public class Hook : MonoBehaviour {
 		}
 			 
 		// Only unpauses a timed hook; it compares against the time Start ran, so it triggers once
-		// that delay has passed.
-		if (hookDownSec > 0 && Time.time > hookDownSec+timeSoFar && paused) {
+		// that delay has passed. The pause after a ride is left to unpause.
+		if (hookDownSec > 0 && Time.time > hookDownSec+timeSoFar && paused && !isBusy) {
 			paused = false;
 			
 		}

@@ -43,6 +43,7 @@ public class Laptop : MonoBehaviour
 				{
 					// The old carrier is released before the new one is set, and pauseCapturing
 					// blocks another grab for 1.5 s.
+					StopCoroutine("calcValue");
 					StartCoroutine("calcValue");
 					StopCoroutine("respawnLaptop");
 					if(actPlGames!= null)  actPlGames.toggleLaptop(false);

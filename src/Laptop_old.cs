@@ -41,6 +41,7 @@ public class Laptop_old : MonoBehaviour {
 		// thrown laptop is still flying.
 		if(col.tag == "Player" && canBeCollected) {
 			owned = true;
+			StopCoroutine("calcValue");
 			StartCoroutine("calcValue");
 			StopCoroutine("respawnLaptop");
 			// A parent means another player holds it, so that player's laptop flag is cleared
@@ -126,6 +127,7 @@ public class Laptop_old : MonoBehaviour {
 		}
 		else {
 			StopCoroutine("calcValue");
+			yield break;
 		}
 		StartCoroutine("calcValue");
 	}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
 
@@ -20,14 +21,20 @@ public class LoadXML : MonoBehaviour {
  /// Starts the panel xOffset units to the right of its placed position; Update slides it back, so
  /// the news panel enters from the side.
  /// </summary>
- void Start() {
+ IEnumerator Start() {
   cvsStartPos = cvs_Info.transform.position;
   cvs_Info.transform.position = new Vector2(cvs_Info.transform.position.x+xOffset,cvs_Info.transform.position.y);
 
-  // 2. Load the XML file.
+  // 2. Load the XML file, without holding up the frames; a failed download is logged.
+  WWW www = new WWW(xmlUrl);
+  yield return www;
+  if(www.error != null) {
+   Debug.LogError(www.error);
+   yield break;
+  }
   XmlReaderSettings readerSettings = new XmlReaderSettings();
   readerSettings.ProhibitDtd = true;
-  using(XmlReader reader = XmlReader.Create(xmlUrl, readerSettings)) {
+  using(XmlReader reader = XmlReader.Create(new System.IO.StringReader(www.text), readerSettings)) {
    xml.Load(reader);
   }
 
@@ -52,7 +59,7 @@ public class LoadXML : MonoBehaviour {
   if(content.Count > 0) {
    // A version newer than this build always shows the panel; an equal or older one shows it unless
    // the flag is "1".
-   if(float.Parse(content[1]) > version) {
+   if(float.Parse(content[1], System.Globalization.CultureInfo.InvariantCulture) > version) {
     useXML();
    } else {
     if(content[2] != "1") {

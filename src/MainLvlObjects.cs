@@ -31,11 +31,11 @@ public class MainLvlObjects : MonoBehaviour
 			objects = GlobalStats.ammobox_objects;
 		}
 
-		// With no ammo item enabled the box parent is destroyed, but Find on the next line still
-		// runs in this frame because Destroy is deferred.
+		// With no ammo item enabled the box parent is destroyed and no box is collected or spawned.
 		if(countAmmoboxObj() == 0)
 		{
 			Destroy(GameObject.Find("BoxesAmmo"));
+			return;
 		}
 
 		Transform actAmmoBoxParent = GameObject.Find("BoxesAmmo").transform;

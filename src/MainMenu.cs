@@ -224,7 +224,7 @@ public class MainMenu : MonoBehaviour {
   // restores that focus.
   if(focusObjs.Length >= menuNr) {
    if(menuNr != 0) {
-    if(EventSystemManager.currentSystem.currentSelectedObject != null) {
+    if(EventSystemManager.currentSystem.currentSelectedObject != null && EventSystemManager.currentSystem.currentSelectedObject.transform.IsChildOf(Submenus[0].transform)) {
      focusObjs[0] = EventSystemManager.currentSystem.currentSelectedObject;
     }
    } 

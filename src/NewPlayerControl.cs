@@ -296,7 +296,7 @@ public class NewPlayerControl : MonoBehaviour
 		if(transform.rotation.y == 0){ my_dir_float = 1.0f; }
 		
 		// A random start offset into Idle keeps several characters from animating in lockstep.
-		anim.Play("Idle", 0, UnityEngine.Random.Range(0, 10));
+		anim.Play("Idle", 0, UnityEngine.Random.Range(0f, 1f));
 		
 		Vector3 headSpace = this.transform.TransformDirection(new Vector3(0,1,0));
 		
@@ -852,7 +852,7 @@ public class NewPlayerControl : MonoBehaviour
 					throwPower += throwPowerGain*Time.deltaTime;
 				// IF NO THROWABLE WEAPON CREATE ONE
 				if (ThrowObj == null && State != 80) {
-					GameObject tempObj	= Instantiate(secWeapons[0], Gun.transform.position, Gun.transform.rotation) as GameObject;
+					GameObject tempObj	= Instantiate(actSecWeapon, Gun.transform.position, Gun.transform.rotation) as GameObject;
 					tempObj.transform.parent = rightHand;
 					tempObj.name = "throwObj";
 					ThrowObj = tempObj;

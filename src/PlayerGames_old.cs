@@ -72,9 +72,9 @@ public class PlayerGames_old : MonoBehaviour {
 	// Load data timer
 	public IEnumerator loadData () {
 		yield return new WaitForSeconds (1f);
-		// Restarts itself each second while the laptop is held and State is not 80; dropping the
-		// laptop ends the chain.
-		if (hasLaptop && plCtrl.State != 80) {
+		// Restarts itself each second while the laptop is held and State is not 80 in a multiplayer
+		// game; dropping the laptop ends the chain.
+		if (hasLaptop && plCtrl.State != 80 && multiGame) {
 			mainScript.setDownload (teamID);
 			StartCoroutine ("loadData");
 		}
@@ -94,6 +94,7 @@ public class PlayerGames_old : MonoBehaviour {
 		
 		// Runs on pickup and drop alike; after a drop the first check fails, so nothing is
 		// counted.
+		StopCoroutine ("loadData");
 		StartCoroutine ("loadData");
 	}
 	

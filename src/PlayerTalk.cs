@@ -67,7 +67,7 @@ public class PlayerTalk : MonoBehaviour
 		// was picked.
 		int sndCode = UnityEngine.Random.Range(0, actSndArray.Count);
 		
-		audio.clip = actSndArray[sndCode];
+		if (!audio.isPlaying) audio.clip = actSndArray[sndCode];
 		audio.volume = globVol;
 		
 		float delay = UnityEngine.Random.Range(minDelay, maxDelay);

@@ -208,8 +208,8 @@ public class SnapDoor : MonoBehaviour {
         	isOpen = true;
         	toggleDoor(false);
         	StopCoroutine("checkSphere");
-        } else {
-        	checkSphere();
+        } else if (nrPlayers > 0) {
+        	StartCoroutine("checkSphere");
         }
     }
     

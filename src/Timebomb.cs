@@ -9,7 +9,7 @@ public class Timebomb : MonoBehaviour {
 	//nur für Multiplayer!
 	public float oldPlHealth;
 	public float health = 100f;
-	public bool canBeCollected = true; //true, wenn Bombe eingesammelt werden darf
+	public bool canBeCollected = false; //true, wenn Bombe eingesammelt werden darf
 	private int actInterval; //Hält das aktVarienintervall fest.
 	private MainGame mainScript;
 	private Transform actPlayer;

@@ -93,11 +93,11 @@ public class anyGetDamage : MonoBehaviour {
 							Destroy(spawnInst.gameObject,spawnPieceLifetime);
 						}
 					}
-				}else if (audioClips.Length > 1 && audioSources[1] != null) {
+				}else if (respawnSec <= 0 && audioClips.Length > 1 && audioSources[1] != null) {
 					transform.GetComponent<MeshRenderer>().enabled = false;
 					collider.enabled = false;
 					Invoke ("timedDestroy", audioClips[1].length);
-				}else{ 
+				}else if (respawnSec <= 0){ 
 					Destroy(transform.gameObject);
 				}
 				if (partSys != null){

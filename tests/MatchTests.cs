@@ -43,6 +43,13 @@ public class MatchTests
         Game.Do("release Fire" + player);
     }
 
+    // The number the laptop shows above itself.
+    static float Above()
+    {
+        string label = Game.Screen().Split('\n').Last(l => l.StartsWith("GUI: ") && l.Length > 5).Substring(5);
+        return float.Parse(label, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
     static void Place(int player, float x) { Pl(player).transform.position = new Vector3(x, 1.45f, 0f); }
 
     [Fact]
@@ -122,8 +129,7 @@ public class MatchTests
         Assert.InRange(d, 2, 3);
         Assert.Equal(d.ToString(), Game.Get<Text>("txtScore1").text);
         // Above it: the downloads still missing, counting down in tenths.
-        string left = Game.Screen().Split('\n').Last(l => l.StartsWith("GUI: ") && l.Length > 5).Substring(5);
-        Assert.InRange(float.Parse(left, System.Globalization.CultureInfo.InvariantCulture), 64 - d - 1, 64 - d);
+        Assert.InRange(Above(), 64 - d - 1, 64 - d);
 
         Shoot(1);
         Assert.Null(Laptop.parent);
@@ -255,6 +261,12 @@ public class MatchTests
         Game.Get<MainFX>("_MainScript").explode(new Vector3(-25f, 12f, 0f));
         for (int i = 0; i < 6; i++) { Game.Wait(0.02f); moved = Mathf.Max(moved, (cam.transform.position - rest).magnitude); }
         Assert.True(moved > 0.5f);
+
+        cam.setWinnerCam(new bool[4]);                                     // no winner to follow: the camera stays
+        Game.Wait(0.5f);
+        rest = cam.transform.position;
+        Game.Wait(0.5f);
+        Assert.Equal(rest, cam.transform.position);
         Game.NoExceptions();
     }
 
@@ -338,7 +350,8 @@ public class MatchTests
     }
 
     // The laptop: a touch takes it from its carrier, but not within 1.5 s of the last take; downloads go to the new
-    // carrier's team; its carrier's death drops it, and it returns to its spawn after respawnTime.
+    // carrier's team, and the number above it counts tenths at the same pace; its carrier's death drops it, and it
+    // returns to its spawn after respawnTime.
     [Fact]
     public void LaptopHandOver()
     {
@@ -362,6 +375,9 @@ public class MatchTests
         Game.Wait(1f);
         Assert.Equal(d1, g.Downloads[1]);
         Assert.Equal(1, g.Downloads[2]);
+        float shown = Above();
+        Game.Wait(0.5f);                                                  // half a second: five tenths counted down
+        Assert.Equal(0.5f, (shown - Above() + 10f) % 1f, 2);
 
         Pl(2).Kill(1);
         Assert.Null(Laptop.parent);
@@ -370,13 +386,16 @@ public class MatchTests
         Game.NoExceptions();
     }
 
-    // The bomb: a touch on its carrier passes it on; the taker gets the bomb's health, the giver its own back; it is not
-    // passed back within 1.5 s.
+    // The bomb: nobody takes it before it is given; a touch on its carrier passes it on; the taker gets the bomb's health,
+    // the giver its own back; it is not passed back within 1.5 s.
     [Fact]
     public void BombHandOver()
     {
         Match(3);
-        Game.Wait(3.3f);
+        Place(1, 0f);                                                     // the hidden bomb waits at the origin: no taking it
+        Game.Wait(0.1f);
+        Assert.Null(Game.Obj("Bomb").transform.parent);
+        Game.Wait(3.2f);
         Transform bomb = Game.Obj("Bomb").transform;
         int c = bomb.root.name == "Player1" ? 1 : 2, o = 3 - c;
         Assert.Equal(1f, Pl(o).health);

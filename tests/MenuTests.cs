@@ -1,5 +1,11 @@
 // Jobs 1-5 (splash, menu settings, navigation, news panel, starting a game) and the menu's rules, driven like the player program.
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Player;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -247,10 +253,38 @@ public class MenuTests
         Scenes.NewsAddress = Path.Combine(Path.GetTempPath(), "menutests_missing.xml");
         try { Game.Start("MainMenu"); }
         finally { Scenes.NewsAddress = null; }
-        Assert.Contains("Exception", Game.Log());
+        Assert.Contains("menutests_missing.xml", Game.Log());
         Assert.False(Shown("cvsInfo"));
         Assert.Contains("txtBtMultiplayer: MULTIPLAYER", Game.Screen());
         Game.Do("click Menu openMenu 0");
         Assert.Equal("2 PLAYERS", Label("txtBtAnzPlayer"));
+        Game.NoExceptions();
+
+        // A slow news server: the menu runs on while the file is on its way, and the panel comes with it.
+        TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        Task answer = Task.Run(() =>
+        {
+            using (TcpClient c = server.AcceptTcpClient())
+            {
+                NetworkStream s = c.GetStream();
+                s.Read(new byte[4096], 0, 4096);
+                Thread.Sleep(1500);
+                byte[] body = Encoding.UTF8.GetBytes("<n><item><i>0</i><v>0.3</v><f>1</f><s>12</s><d>x</d><t>Slow</t><b>B</b><l>http://l.example/</l></item></n>");
+                s.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n"));
+                s.Write(body);
+            }
+        });
+        Scenes.NewsAddress = "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/update.xml";
+        Stopwatch clock = Stopwatch.StartNew();
+        try { Game.Start("MainMenu"); }
+        finally { Scenes.NewsAddress = null; }
+        Assert.True(clock.ElapsedMilliseconds < 1000, "the menu waited for the news");
+        Assert.False(Shown("cvsInfo"));
+        answer.Wait(5000);
+        for (int i = 0; i < 200 && !Shown("cvsInfo"); i++) { Thread.Sleep(10); Game.Wait(0.02f); }
+        server.Stop();
+        Assert.Contains("txtInfoTitle: Slow", Game.Screen());
+        Game.NoExceptions();
     }
 }

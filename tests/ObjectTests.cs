@@ -41,6 +41,7 @@ public class ObjectTests
         Damage("Barrel", 10f);
         Assert.NotNull(Game.Obj("partExplode(Clone)"));
         Assert.False(Game.Get<MeshRenderer>("BarrelMesh").enabled);
+        Assert.False(barrel.capsColl.enabled || barrel.boxColl.enabled);   // exploded while rolling: nothing left to hit
         Assert.True(Game.Until(() => Game.Get<MeshRenderer>("BarrelMesh").enabled, 4.1f));
         Assert.Equal(new Vector3(33f, 1f, 0f), barrel.transform.position); // back at its start, whole
         Assert.Equal(50f, barrel.health);
@@ -75,6 +76,12 @@ public class ObjectTests
         Assert.True(remote.isOpen);
         Game.Wait(2f);
         Assert.InRange(Yaw("DoorRemote"), 0f, 10f);                        // swung open
+
+        GameObject lost = Game.Obj("CrateRespawn");                        // broken with no pieces to leave: back after respawnSec
+        Damage("CrateRespawn", 1000f);
+        Assert.False(lost.collider.enabled);
+        Game.Wait(3.1f);
+        Assert.True(lost != null && lost.collider.enabled);
         Game.NoExceptions();
     }
 
@@ -106,7 +113,8 @@ public class ObjectTests
         Game.NoExceptions();
     }
 
-    // SnapDoor: a player coming from the right swings it to -x; a remote door ignores touch and up.
+    // SnapDoor: a player coming from the right swings it to -x; it shuts when that player is gone from inside without
+    // leaving; a remote door ignores touch and up.
     [Fact]
     public void DoorRules()
     {
@@ -120,6 +128,16 @@ public class ObjectTests
         Assert.True(touch.opensToLeft);
         Game.Wait(1.5f);
         Assert.InRange(Yaw("DoorTouch"), 160f, 200f);
+        Put("Player1", 40f);
+        Assert.False(touch.isOpen);
+
+        NewPlayerControl p3 = Put("Player3", 54f);                         // dying inside leaves no exit: it shuts all the same
+        Game.Do("axis Horizontal3 1");
+        Assert.True(Game.Until(() => p3.transform.position.x > 57.5f, 2f));
+        Game.Do("axis Horizontal3 0");
+        Game.Wait(1.2f);
+        p3.Kill(0);
+        Assert.True(Game.Until(() => !touch.isOpen, 3f));
 
         SnapDoor remote = Game.Get<SnapDoor>("DoorRemote");
         Put("Player2", 122.5f);
@@ -215,6 +233,16 @@ public class ObjectTests
         Game.Do("axis Vertical 0");                                        // letting go drops the player
         Game.Wait(0.04f);
         Assert.Null(hook.actPlayer);
+
+        Assert.True(Game.Until(() => !hook.isBusy && hook.transform.position.y <= 3.2f, 6f));
+        hook.hookDownSec = 1;                                              // a hook released by time: its pause at the top still holds
+        Put("Player1", 99f);
+        Game.Do("axis Vertical 1");
+        Assert.True(Game.Until(() => hook.actPlayer != null, 0.2f));
+        Assert.True(Game.Until(() => hook.actPlayer == null, 3f));
+        Game.Do("axis Vertical 0");
+        Game.Wait(0.1f);
+        Assert.True(hook.paused);
         Game.NoExceptions();
     }
 

@@ -120,6 +120,14 @@ public class PlayerTests
 
         Assert.True(Game.Until(() => outBoxes().Length == lvl.ammoAtOneTime, 15f), "no box came back");
         Game.NoExceptions();
+
+        Game.Start("MainMenu");                                  // no item for the boxes: they are removed, none is spawned
+        Globals gs = Game.Get<Globals>("_Globals");
+        gs.ammobox_guns = new[] { true, false, false }; gs.ammobox_secWeapons = new[] { false }; gs.ammobox_objects = new[] { false };
+        Game.Do("click Menu btStartGame");
+        Game.Wait(5f);
+        Assert.Null(Game.Obj("BoxesAmmo"));
+        Game.NoExceptions();
     }
 
     [Fact]
@@ -169,6 +177,17 @@ public class PlayerTests
         Assert.Equal(1, Main.Kills[1]);
         Assert.Equal(10, p1.State);                              // out of the radius
         Assert.Equal(1, Count("partExplode(Clone)"));
+
+        GameObject mine = Engine.Prefab("Mine");                 // a second throwable: the one picked up is thrown
+        mine.AddComponent<BoxCollider>().isTrigger = true;
+        mine.AddComponent<Rigidbody>().isKinematic = true;
+        p1.secWeapons = new[] { p1.secWeapons[0], mine };
+        p1.addWeapon(new[] { 1, 1, 1 });
+        Game.Wait(0.3f);
+        Game.Do("press Throw1");
+        Game.Wait(0.1f);
+        Assert.NotNull(p1.ThrowObj.GetComponent<BoxCollider>());
+        Game.Do("release Throw1");
         Game.NoExceptions();
     }
 

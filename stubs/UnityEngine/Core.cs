@@ -359,6 +359,23 @@ namespace UnityEngine
         internal int frame;
         internal bool done;
     }
+    // A download that runs beside the frame loop: http(s) through HttpClient, a file:// address read from disk at once.
+    // A coroutine that yields it resumes once it is done.
+    public sealed class WWW : YieldInstruction
+    {
+        static readonly System.Net.Http.HttpClient client = new System.Net.Http.HttpClient();
+        readonly System.Threading.Tasks.Task<string> fetch;
+        public WWW(string url)
+        {
+            Uri uri;
+            if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !uri.IsFile) fetch = client.GetStringAsync(url);
+            else try { fetch = System.Threading.Tasks.Task.FromResult(System.IO.File.ReadAllText(uri.LocalPath)); }
+                catch (Exception e) { fetch = System.Threading.Tasks.Task.FromException<string>(e); }
+        }
+        public bool isDone { get { return fetch.IsCompleted; } }
+        public string error { get { return fetch.IsFaulted ? fetch.Exception.InnerException.Message : null; } }
+        public string text { get { return fetch.IsCompletedSuccessfully ? fetch.Result : ""; } }
+    }
 
     public class MonoBehaviour : Behaviour
     {

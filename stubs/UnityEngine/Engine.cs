@@ -91,6 +91,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Running()) Call(mb, "Update");
             Resume(c => c.wait == null ? Time.frameCount > c.frame
                 : c.wait is WaitForSeconds ? now >= c.until - 1e-5
+                : c.wait is WWW www ? www.isDone
                 : c.wait is Coroutine w && w.done);
             RunInvokes(now);
             foreach (MonoBehaviour mb in Running()) Call(mb, "LateUpdate");
