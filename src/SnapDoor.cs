@@ -193,7 +193,7 @@ public class SnapDoor : MonoBehaviour {
 		int nrPlayers = 0;
 		
 		// After 1 s, players within radius 3 are counted; with none, the door is forced shut
-		// silently and the counter reset.
+		// silently and the counter reset, else they are counted again a second later.
 		Collider[] colliders = Physics.OverlapSphere(transform.position, 3);
         
         foreach (Collider hit in colliders) {

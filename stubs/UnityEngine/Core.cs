@@ -368,9 +368,12 @@ namespace UnityEngine
         public WWW(string url)
         {
             Uri uri;
-            if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !uri.IsFile) fetch = client.GetStringAsync(url);
-            else try { fetch = System.Threading.Tasks.Task.FromResult(System.IO.File.ReadAllText(uri.LocalPath)); }
-                catch (Exception e) { fetch = System.Threading.Tasks.Task.FromException<string>(e); }
+            try
+            {
+                fetch = Uri.TryCreate(url, UriKind.Absolute, out uri) && uri.IsFile
+                    ? System.Threading.Tasks.Task.FromResult(System.IO.File.ReadAllText(uri.LocalPath)) : client.GetStringAsync(url);
+            }
+            catch (Exception e) { fetch = System.Threading.Tasks.Task.FromException<string>(e); }
         }
         public bool isDone { get { return fetch.IsCompleted; } }
         public string error { get { return fetch.IsFaulted ? fetch.Exception.InnerException.Message : null; } }
